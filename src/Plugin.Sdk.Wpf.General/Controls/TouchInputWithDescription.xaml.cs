@@ -17,5 +17,7 @@ namespace Plugin.Sdk.Wpf.Controls
             var resourceService = Splat.Locator.Current.GetService<Services.ResourceService>();
             resourceService.SetTheme(Resources);
         }
+
+        public TouchInputWithDescriptionViewModel ViewModel { get; }
     }
 }

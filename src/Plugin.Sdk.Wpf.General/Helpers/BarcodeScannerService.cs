@@ -70,6 +70,7 @@ public sealed class BarcodeScannerService : IDisposable
         });
 
         disposable.Add(keyPushObservable.Subscribe(_keyAdded));
+        disposable.Add(keyDownObservable.Subscribe(e => View_KeyDown(e.Sender, e.EventArgs)));
     }
 
     private string? _barcode;
@@ -97,6 +98,7 @@ public sealed class BarcodeScannerService : IDisposable
                         return;
 
                     Log.Information("Barcode scanned: {Barcode}", _barcode);
+                    _scanned.OnNext(_barcode);
                 }
             }
             finally

@@ -1,5 +1,6 @@
 using System.Reactive.Disposables;
 using System.Windows;
+using Plugin.Sdk.Wpf.Enums;
 using Plugin.Sdk.Wpf.Interfaces;
 using Plugin.Sdk.Wpf.Models;
 using Plugin.Sdk.Wpf.ViewModels;
@@ -29,7 +30,7 @@ namespace Plugin.Sdk.Wpf.Views
                 this.OneWayBind(ViewModel, x => x.Router, x => x.RoutedViewHost.Router)
                     .DisposeWith(disposables);
 
-                if (options.KeyDownEvent == false)
+                if (options.KeyDownEvent != KeyDownEventHandle.Ignore)
                 {
                     notifyService
                         .CreateKeyDownEvent(this)

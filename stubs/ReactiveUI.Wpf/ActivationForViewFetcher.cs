@@ -1,0 +1,33 @@
+// Stand-in for the view activation of the ReactiveUI.WPF package (not served here).
+using System;
+using System.Reactive.Linq;
+using System.Windows;
+
+namespace ReactiveUI.Wpf
+{
+    /// <summary>
+    /// A FrameworkElement is activated when it is loaded and deactivated when it is unloaded or its window closes.
+    /// </summary>
+    public class ActivationForViewFetcher : IActivationForViewFetcher
+    {
+        public int GetAffinityForView(Type view) => typeof(FrameworkElement).IsAssignableFrom(view) ? 10 : 0;
+
+        public IObservable<bool> GetActivationForView(IActivatableView view)
+        {
+            if (view is not FrameworkElement element)
+            {
+                return Observable.Empty<bool>();
+            }
+
+            var loaded = Observable.FromEventPattern<RoutedEventHandler, RoutedEventArgs>(
+                h => element.Loaded += h, h => element.Loaded -= h).Select(_ => true);
+            var unloaded = Observable.FromEventPattern<RoutedEventHandler, RoutedEventArgs>(
+                h => element.Unloaded += h, h => element.Unloaded -= h).Select(_ => false);
+            var closed = element is Window window
+                ? Observable.FromEventPattern(h => window.Closed += h, h => window.Closed -= h).Select(_ => false)
+                : Observable.Never<bool>();
+
+            return loaded.Merge(unloaded).Merge(closed).DistinctUntilChanged();
+        }
+    }
+}
