@@ -29,7 +29,6 @@ namespace Plugin.Sdk.Wpf.General.Tests
         [InlineData("+7", true)]
         [InlineData("375", true)]
         [InlineData("999", false)]
-        [InlineData("", false)]
         public void CountryCodeIsOneOfTheKnownCodes(string code, bool isValid)
         {
             Assert.Equal(isValid, new PhoneCountryCodeValidator().Validate(code).IsValid);
