@@ -2,6 +2,7 @@ using Plugin.Sdk.Wpf.Enums;
 using Plugin.Sdk.Wpf.Helpers;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reactive;
 using System.Reactive.Concurrency;
@@ -125,7 +126,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Numpad
 					{
 						if (PresenterType == InputPresenterType.Double)
 						{
-							if (double.TryParse(TextValue, out var doubleValue))
+							if (double.TryParse(TextValue, NumberStyles.Float, new NumberFormatInfo { NumberDecimalSeparator = "," }, out var doubleValue))
 							{
 								TextValue = doubleValue.ToString();
 							}

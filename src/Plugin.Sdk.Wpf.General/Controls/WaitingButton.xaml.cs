@@ -87,7 +87,8 @@ namespace Plugin.Sdk.Wpf.Controls
                     .DisposeWith(disposable);
 
                 this.WhenAnyObservable(vm => vm.ViewModel.IsEnabled)
-                    .BindTo(this, v => v.TimerButton.IsEnabled);
+                    .BindTo(this, v => v.TimerButton.IsEnabled)
+                    .DisposeWith(disposable);
             });
 
             var resourceService = Splat.Locator.Current?.GetService<Services.ResourceService>();
@@ -181,7 +182,7 @@ namespace Plugin.Sdk.Wpf.Controls
 
             viewModel.Command = (ReactiveCommand<Unit, Unit>) e.NewValue;
             viewModel.ClickCommand = ReactiveCommand.CreateFromObservable(viewModel.Click);
-            viewModel.IsEnabled = viewModel.Command.CanExecute;
+            viewModel.IsEnabled = viewModel.Command?.CanExecute;
         }
 
         #endregion

@@ -93,7 +93,7 @@ namespace Plugin.Sdk.Wpf.Controls
                     {
                         _view.Dispatcher.Invoke(() =>
                         {
-                            IsEnabled = Command.CanExecute;
+                            IsEnabled = Command?.CanExecute;
                         });
                     }
                 });

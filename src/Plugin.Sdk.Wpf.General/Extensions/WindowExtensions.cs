@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Interop;
+using System.Windows.Media;
 
 namespace Plugin.Sdk.Wpf.Extensions;
 
@@ -25,9 +26,11 @@ public static class WindowExtensions
             return;
         }
 
+        // The working area is in physical pixels, the window in device-independent units.
         var area = screen.WorkingArea;
-        window.Left = area.Left + (area.Width - window.ActualWidth) / 2;
-        window.Top = area.Top + (area.Height - window.ActualHeight) / 2;
+        var dpi = VisualTreeHelper.GetDpi(window);
+        window.Left = area.Left / dpi.DpiScaleX + (area.Width / dpi.DpiScaleX - window.ActualWidth) / 2;
+        window.Top = area.Top / dpi.DpiScaleY + (area.Height / dpi.DpiScaleY - window.ActualHeight) / 2;
     }
 
     /// <summary>
@@ -36,7 +39,8 @@ public static class WindowExtensions
     /// <param name="window">The window.</param>
     public static void AttachingToIikoWindowProcess(this Window window)
     {
-        var process = Process.GetProcessesByName(IikoFrontProcessName).FirstOrDefault();
+        var processes = Process.GetProcessesByName(IikoFrontProcessName);
+        var process = processes.FirstOrDefault();
 
         if (process == null)
         {
@@ -44,5 +48,10 @@ public static class WindowExtensions
         }
 
         new WindowInteropHelper(window).Owner = process.MainWindowHandle;
+
+        foreach (var item in processes)
+        {
+            item.Dispose();
+        }
     }
 }

@@ -111,7 +111,9 @@ public sealed class BarcodeScannerService : IDisposable
     private void View_KeyDown(object sender, KeyEventArgs e)
     {
         //  Append Scanned Character And Restart Timer
-        _barcode += ConvertKeyToString(e.Key, e.KeyboardDevice?.Modifiers ?? ModifierKeys.None).ToLower().Replace("\n", string.Empty);
+        var modifierKeys = e.KeyboardDevice?.Modifiers ?? ModifierKeys.None;
+        var text = ConvertKeyToString(e.Key, modifierKeys).Replace("\n", string.Empty);
+        _barcode += modifierKeys == ModifierKeys.Shift ? text : text.ToLower();
         _lastKeystroke = DateTime.Now;
         if (!_processBarcodeTimer.Enabled)
             _processBarcodeTimer.Start();
@@ -167,15 +169,15 @@ public sealed class BarcodeScannerService : IDisposable
             Key.Z => modifierKeys == ModifierKeys.Shift ? converter.ConvertToInvariantString(key).ToUpper() : converter.ConvertToInvariantString(key),
 
             // Символы Oem.
-            Key.OemMinus => modifierKeys == ModifierKeys.Shift ? converter.ConvertToInvariantString(key).ToUpper() : converter.ConvertToInvariantString(key),
-            Key.Oem4 => modifierKeys == ModifierKeys.Shift ? converter.ConvertToInvariantString(key).ToUpper() : converter.ConvertToInvariantString(key),
-            Key.Oem6 => modifierKeys == ModifierKeys.Shift ? converter.ConvertToInvariantString(key).ToUpper() : converter.ConvertToInvariantString(key),
+            Key.OemMinus => modifierKeys == ModifierKeys.Shift ? "_" : "-",
+            Key.Oem4 => modifierKeys == ModifierKeys.Shift ? "{" : "[",
+            Key.Oem6 => modifierKeys == ModifierKeys.Shift ? "}" : "]",
 
             Key.Multiply => "*",
             Key.Add => "+",
             Key.Subtract => "-",
-            Key.Decimal => "^",
-            Key.Divide => ":",
+            Key.Decimal => ".",
+            Key.Divide => "/",
             Key.Oem1 => ":",
             Key.OemPlus => "+",
             Key.OemComma => ",",

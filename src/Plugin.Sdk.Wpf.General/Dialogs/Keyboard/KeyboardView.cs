@@ -98,7 +98,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
                 {
                     var value = ViewModel.TextValue.Substring(0, selectionStart) + text + ViewModel.TextValue.Substring(selectionStart + selectionLength);
                     ViewModel.TextValue = value;
-                    SaveSetCaret(selectionStart + 1);
+                    SaveSetCaret(selectionStart + text.Length);
                     return;
                 }
             }
@@ -121,7 +121,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
 
             if (this.InputTextBox.Text.Length > originalLenght)
             {
-                SaveSetCaret(initialIndex + 1);
+                SaveSetCaret(initialIndex + text.Length);
             }
         }
 
@@ -186,7 +186,8 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
             {
                 var originText = ViewModel.TextValue;
 
-                if (InputTextBox.Undo())
+                // The password box shows only the mask, which mustn't become the value.
+                if (ViewModel.PresenterType != InputPresenterType.Password && InputTextBox.Undo())
                 {
                     if (InputTextBox.Text == "Съешь ещё этих мягких французских булок, да выпей же чаю. (не менять)")
                     {
@@ -275,7 +276,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
                 var selectionLength = InputTextBox.SelectionLength;
                 var value = ViewModel.TextValue.Substring(0, selectionStart) + e.Text + ViewModel.TextValue.Substring(selectionStart + selectionLength);
                 ViewModel.TextValue = value;
-                SaveSetCaret(selectionStart + 1);
+                SaveSetCaret(selectionStart + e.Text.Length);
                 e.Handled = true;
                 return;
             }
@@ -288,7 +289,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
 
             if (this.InputTextBox.Text.Length > originalLength)
             {
-                SaveSetCaret(initialIndex + 1);
+                SaveSetCaret(initialIndex + text.Length);
             }
             e.Handled = true;
         }

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Plugin.Sdk.Wpf.Interfaces;
+using ReactiveUI;
 using Serilog;
 
 namespace Plugin.Sdk.Wpf.Services
@@ -32,7 +33,7 @@ namespace Plugin.Sdk.Wpf.Services
             BarcodeCode = string.Empty;
             KeyDown.Subscribe(OnKeyDown);
 
-            _barcodeCodeSubject.AsObservable().Throttle(TimeSpan.FromMilliseconds(900)).Subscribe(OnBarcodeScanned);
+            _barcodeCodeSubject.AsObservable().Throttle(TimeSpan.FromMilliseconds(900), RxApp.MainThreadScheduler).Subscribe(OnBarcodeScanned);
         }
 
         public IObservable<KeyEventArgs> KeyDown => _keyDown.AsObservable();
@@ -391,8 +392,8 @@ namespace Plugin.Sdk.Wpf.Services
                 case Key.Multiply: return "*";
                 case Key.Add: return "+";
                 case Key.Subtract: return "-";
-                case Key.Decimal: return "^";
-                case Key.Divide: return ":";
+                case Key.Decimal: return ".";
+                case Key.Divide: return "/";
                 case Key.Oem1: return ":";
                 case Key.OemPlus: return "+";
                 case Key.OemComma: return ",";
@@ -408,13 +409,13 @@ namespace Plugin.Sdk.Wpf.Services
 
         private void OnKeyDown(KeyEventArgs args)
         {
+            var modifierKeys = args.KeyboardDevice?.Modifiers ?? ModifierKeys.None;
             var text = ConvertKeyToString(
                 args.Key, 
-                args.KeyboardDevice?.Modifiers ?? ModifierKeys.None)
-                .ToLower()
+                modifierKeys)
                 .Replace("\n", string.Empty);
 
-            BarcodeCode += text;
+            BarcodeCode += modifierKeys == ModifierKeys.Shift ? text : text.ToLower();
         }
         
         private void OnBarcodeScanned(string value)

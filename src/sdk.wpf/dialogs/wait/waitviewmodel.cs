@@ -21,6 +21,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Wait
         private readonly Func<Boolean> _isComplete;
         private readonly Action _onCancel;
         private readonly Action _onComplete;
+        private int _isClosing;
 
         public WaitViewModel(ILogger logger, IScreen screen, String title, String description, String cancelButtonText,
             Func<Boolean> isComplete, Action onCancel, Action onComplete)
@@ -93,7 +94,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Wait
         {
             return Observable.StartAsync(() => Task.Factory.StartNew(() =>
             {
-                if (string.IsNullOrEmpty(StatusMessage))
+                if (Interlocked.Exchange(ref _isClosing, 1) == 0)
                 {
                     Dispatcher.Invoke(() => { StatusMessage = "Отмена"; });
                     Thread.Sleep(300);
@@ -129,7 +130,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Wait
         {
             return Observable.StartAsync(() => Task.Factory.StartNew(() =>
             {
-                if (string.IsNullOrEmpty(StatusMessage))
+                if (Interlocked.Exchange(ref _isClosing, 1) == 0)
                 {
                     Dispatcher.Invoke(() => { StatusMessage = "Готово"; });
                     Thread.Sleep(250);

@@ -66,11 +66,10 @@ namespace Plugin.Sdk.Wpf.Dialogs.YesNo
                     try
                     {
                         _pressAction.Invoke(true);
-
-                        (HostScreen as AppRouterScreen).View.Close();
                     }
                     finally
                     {
+                        (HostScreen as AppRouterScreen).View.Close();
                         _disposables.Dispose();
                     }
                 });
@@ -86,11 +85,10 @@ namespace Plugin.Sdk.Wpf.Dialogs.YesNo
                     try
                     {
                         _pressAction.Invoke(false);
-
-                        (HostScreen as AppRouterScreen).View.Close();
                     }
                     finally
                     {
+                        (HostScreen as AppRouterScreen).View.Close();
                         _disposables.Dispose();
                     }
                 });

@@ -60,7 +60,8 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
             PresenterType = presenterType;
 
             InsertCharCommand = ReactiveCommand.Create<object>(InserChar);
-            InserSpecialKeyCommand = ReactiveCommand.Create<string>(InserSpecialKey);
+            var inserSpecialKeyCommand = ReactiveCommand.Create<string>(InserSpecialKey);
+            InserSpecialKeyCommand = inserSpecialKeyCommand;
             OkCommand = ReactiveCommand.CreateFromObservable(Apply);
             CancelCommand = ReactiveCommand.CreateFromObservable(Close);
             ChangeLanguageCommand = ReactiveCommand.Create(ChangeLanguage);
@@ -69,6 +70,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
             disposables.Add(OkCommand.ThrownExceptions.Subscribe(ex => { _logger.Error(ex, ex.Message); }));
             disposables.Add(CancelCommand.ThrownExceptions.Subscribe(ex => { _logger.Error(ex, ex.Message); }));
             disposables.Add(ChangeLanguageCommand.ThrownExceptions.Subscribe(ex => { _logger.Error(ex, ex.Message); }));
+            disposables.Add(inserSpecialKeyCommand.ThrownExceptions.Subscribe(ex => { _logger.Error(ex, ex.Message); }));
             _disposables = disposables;
 
             FirstLanguage = CultureInfo.CurrentCulture.TwoLetterISOLanguageName.ToUpper();
@@ -241,6 +243,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
                     break;
 
                 case "EN":
+                default:
                     var layout1 = LanguageHelper.GetEnglishLayout();
                     FirstRowKeys = layout1.FirstRowKeys;
                     SecondRowKeys = layout1.SecondRowKeys;
