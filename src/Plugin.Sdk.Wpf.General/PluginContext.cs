@@ -15,10 +15,10 @@ namespace Plugin.Sdk.Wpf
         /// <summary>
         /// Set container
         /// </summary>
-        /// <param name="сontainer">Autofac container</param>
-        public static void SetContainer(IContainer сontainer)
+        /// <param name="container">Autofac container</param>
+        public static void SetContainer(IContainer container)
         {
-            Container = сontainer;
+            Container = container;
         }
     }
 }

@@ -91,19 +91,19 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
                 {
                     var value = ViewModel.TextValue.Substring(0, selectionStart) + ViewModel.TextValue.Substring(selectionStart + selectionLength);
                     ViewModel.TextValue = value;
-                    SaveSetCaret(selectionStart);
+                    SafeSetCaret(selectionStart);
                     return;
                 }
 
                 {
                     var value = ViewModel.TextValue.Substring(0, selectionStart) + text + ViewModel.TextValue.Substring(selectionStart + selectionLength);
                     ViewModel.TextValue = value;
-                    SaveSetCaret(selectionStart + text.Length);
+                    SafeSetCaret(selectionStart + text.Length);
                     return;
                 }
             }
 
-            var originalLenght = InputTextBox.Text.Length;
+            var originalLength = InputTextBox.Text.Length;
             var initialIndex = InputTextBox.CaretIndex;
 
             if (text == "back")
@@ -111,7 +111,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
                 if (initialIndex > 0)
                 {
                     ViewModel?.RemoveChar(initialIndex - 1);
-                    SaveSetCaret(initialIndex - 1);
+                    SafeSetCaret(initialIndex - 1);
                 }
 
                 return;
@@ -119,13 +119,13 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
 
             ViewModel?.InsertString(initialIndex, text);
 
-            if (this.InputTextBox.Text.Length > originalLenght)
+            if (this.InputTextBox.Text.Length > originalLength)
             {
-                SaveSetCaret(initialIndex + text.Length);
+                SafeSetCaret(initialIndex + text.Length);
             }
         }
 
-        private void SaveSetCaret(int index)
+        private void SafeSetCaret(int index)
         {
             if (index < 0)
             {
@@ -147,7 +147,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
             if (e.KeyboardDevice.Modifiers == ModifierKeys.Shift && e.Key == Key.Enter)
             {
                 ViewModel?.InsertString(initialIndex, Environment.NewLine);
-                SaveSetCaret(initialIndex + Environment.NewLine.Length);
+                SafeSetCaret(initialIndex + Environment.NewLine.Length);
                 e.Handled = true;
                 return;
             }
@@ -170,13 +170,13 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
 
                     var value = ViewModel.TextValue.Substring(0, selectionStart) + text + ViewModel.TextValue.Substring(selectionStart + selectionLength);
                     ViewModel.TextValue = value;
-                    SaveSetCaret(selectionStart + text.Length);
+                    SafeSetCaret(selectionStart + text.Length);
                     e.Handled = true;
                     return;
                 }
 
                 ViewModel?.InsertString(initialIndex, text);
-                SaveSetCaret(initialIndex + text.Length);
+                SafeSetCaret(initialIndex + text.Length);
 
                 e.Handled = true;
                 return;
@@ -192,7 +192,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
                     if (InputTextBox.Text == "Съешь ещё этих мягких французских булок, да выпей же чаю. (не менять)")
                     {
                         InputTextBox.Text = originText;
-                        SaveSetCaret(initialIndex);
+                        SafeSetCaret(initialIndex);
                     }
                     else
                     {
@@ -218,14 +218,14 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
                     if (initialIndex < InputTextBox.Text.Length)
                     {
                         ViewModel?.RemoveChar(initialIndex);
-                        SaveSetCaret(initialIndex);
+                        SafeSetCaret(initialIndex);
                     }
                 }
                 else
                 {
                     var index = InputTextBox.SelectionStart;
                     ViewModel.TextValue = ViewModel.TextValue.Remove(index, InputTextBox.SelectionLength);
-                    SaveSetCaret(index);
+                    SafeSetCaret(index);
                 }
 
                 e.Handled = true;
@@ -239,14 +239,14 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
                     if (initialIndex > 0)
                     {
                         ViewModel?.RemoveChar(initialIndex - 1);
-                        SaveSetCaret(initialIndex - 1);
+                        SafeSetCaret(initialIndex - 1);
                     }
                 }
                 else
                 {
                     var index = InputTextBox.SelectionStart;
                     ViewModel.TextValue = ViewModel.TextValue.Remove(index, InputTextBox.SelectionLength);
-                    SaveSetCaret(index);
+                    SafeSetCaret(index);
                 }
 
                 e.Handled = true;
@@ -256,7 +256,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
             if (e.Key == Key.Space)
             {
                 ViewModel?.InsertString(initialIndex, " ");
-                SaveSetCaret(initialIndex + 1);
+                SafeSetCaret(initialIndex + 1);
                 e.Handled = true;
                 return;
             }
@@ -276,7 +276,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
                 var selectionLength = InputTextBox.SelectionLength;
                 var value = ViewModel.TextValue.Substring(0, selectionStart) + e.Text + ViewModel.TextValue.Substring(selectionStart + selectionLength);
                 ViewModel.TextValue = value;
-                SaveSetCaret(selectionStart + e.Text.Length);
+                SafeSetCaret(selectionStart + e.Text.Length);
                 e.Handled = true;
                 return;
             }
@@ -289,7 +289,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
 
             if (this.InputTextBox.Text.Length > originalLength)
             {
-                SaveSetCaret(initialIndex + text.Length);
+                SafeSetCaret(initialIndex + text.Length);
             }
             e.Handled = true;
         }
@@ -301,7 +301,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
             Dispatcher.BeginInvoke(new Action(() =>
             {
                 InputTextBox.Focus();
-                SaveSetCaret(InputTextBox.Text.Length);
+                SafeSetCaret(InputTextBox.Text.Length);
             }), DispatcherPriority.Background);
         }
     }

@@ -23,7 +23,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
         private readonly Action<string> _textValue;
 
         public ICommand InsertCharCommand { get; set; }
-        public ICommand InserSpecialKeyCommand { get; set; }
+        public ICommand InsertSpecialKeyCommand { get; set; }
         public ReactiveCommand<Unit, Unit> CancelCommand { get; set; }
         public ReactiveCommand<Unit, Unit> OkCommand { get; set; }
         public ReactiveCommand<Unit, Unit> ChangeLanguageCommand { get; set; }
@@ -59,9 +59,9 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
             _textValue = textValue;
             PresenterType = presenterType;
 
-            InsertCharCommand = ReactiveCommand.Create<object>(InserChar);
-            var inserSpecialKeyCommand = ReactiveCommand.Create<string>(InserSpecialKey);
-            InserSpecialKeyCommand = inserSpecialKeyCommand;
+            InsertCharCommand = ReactiveCommand.Create<object>(InsertChar);
+            var insertSpecialKeyCommand = ReactiveCommand.Create<string>(InsertSpecialKey);
+            InsertSpecialKeyCommand = insertSpecialKeyCommand;
             OkCommand = ReactiveCommand.CreateFromObservable(Apply);
             CancelCommand = ReactiveCommand.CreateFromObservable(Close);
             ChangeLanguageCommand = ReactiveCommand.Create(ChangeLanguage);
@@ -70,7 +70,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
             disposables.Add(OkCommand.ThrownExceptions.Subscribe(ex => { _logger.Error(ex, ex.Message); }));
             disposables.Add(CancelCommand.ThrownExceptions.Subscribe(ex => { _logger.Error(ex, ex.Message); }));
             disposables.Add(ChangeLanguageCommand.ThrownExceptions.Subscribe(ex => { _logger.Error(ex, ex.Message); }));
-            disposables.Add(inserSpecialKeyCommand.ThrownExceptions.Subscribe(ex => { _logger.Error(ex, ex.Message); }));
+            disposables.Add(insertSpecialKeyCommand.ThrownExceptions.Subscribe(ex => { _logger.Error(ex, ex.Message); }));
             _disposables = disposables;
 
             FirstLanguage = CultureInfo.CurrentCulture.TwoLetterISOLanguageName.ToUpper();
@@ -235,33 +235,33 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
             switch (language)
             {
                 case "RU":
-                    var layout = LanguageHelper.GetRussianLayout();
-                    FirstRowKeys = layout.FirstRowKeys;
-                    SecondRowKeys = layout.SecondRowKeys;
-                    ThirdRowKeys = layout.ThirdRowKeys;
-                    NumberRowKeys = layout.NumberRowKeys;
+                    var russianLayout = LanguageHelper.GetRussianLayout();
+                    FirstRowKeys = russianLayout.FirstRowKeys;
+                    SecondRowKeys = russianLayout.SecondRowKeys;
+                    ThirdRowKeys = russianLayout.ThirdRowKeys;
+                    NumberRowKeys = russianLayout.NumberRowKeys;
                     break;
 
                 case "EN":
                 default:
-                    var layout1 = LanguageHelper.GetEnglishLayout();
-                    FirstRowKeys = layout1.FirstRowKeys;
-                    SecondRowKeys = layout1.SecondRowKeys;
-                    ThirdRowKeys = layout1.ThirdRowKeys;
-                    NumberRowKeys = layout1.NumberRowKeys;
+                    var englishLayout = LanguageHelper.GetEnglishLayout();
+                    FirstRowKeys = englishLayout.FirstRowKeys;
+                    SecondRowKeys = englishLayout.SecondRowKeys;
+                    ThirdRowKeys = englishLayout.ThirdRowKeys;
+                    NumberRowKeys = englishLayout.NumberRowKeys;
                     break;
 
                 case "PL":
-                    var layout2 = LanguageHelper.GetPolishLayout();
-                    FirstRowKeys = layout2.FirstRowKeys;
-                    SecondRowKeys = layout2.SecondRowKeys;
-                    ThirdRowKeys = layout2.ThirdRowKeys;
-                    NumberRowKeys = layout2.NumberRowKeys;
+                    var polishLayout = LanguageHelper.GetPolishLayout();
+                    FirstRowKeys = polishLayout.FirstRowKeys;
+                    SecondRowKeys = polishLayout.SecondRowKeys;
+                    ThirdRowKeys = polishLayout.ThirdRowKeys;
+                    NumberRowKeys = polishLayout.NumberRowKeys;
                     break;
             }
         }
 
-        private void InserSpecialKey(string obj)
+        private void InsertSpecialKey(string obj)
         {
             switch (obj.ToLower())
             {
@@ -305,7 +305,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Keyboard
             }
         }
 
-        private void InserChar(object ch)
+        private void InsertChar(object ch)
         {
             if (ch != null)
             {
