@@ -244,7 +244,7 @@ internal class DialogService : IDialogService
             routerView.AttachingToIikoWindowProcess();
         }
 
-        routableViewModel = Navigate<T>((IScreen)routerView.ViewModel, parameters);
+        routableViewModel = Navigate<T>(routerView.ViewModel, parameters);
 
         return routerView;
     }

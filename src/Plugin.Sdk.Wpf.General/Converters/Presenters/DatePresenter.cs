@@ -38,11 +38,11 @@ namespace Plugin.Sdk.Wpf.Converters.Presenters
         }
 
         /// <inheritdoc />
-        public string Convert(string phone)
+        public string Convert(string date)
         {
-            if (TryConvert(phone, typeof(string), null, out var result))
+            if (TryConvert(date, typeof(string), null, out var result))
                 return (string)result;
-            return phone;
+            return date;
         }
 
         /// <inheritdoc />

@@ -56,13 +56,12 @@ namespace Plugin.Sdk.Wpf.Dialogs.Numpad
 			OkCommand = ReactiveCommand.CreateFromObservable(Apply);
 			CancelCommand = ReactiveCommand.CreateFromObservable(Close);
 
-			var disposable = new CompositeDisposable
+			_disposables = new CompositeDisposable
 			{
 				OkCommand.ThrownExceptions.Subscribe(ex => _logger.Error(ex, ex.Message)),
 				CancelCommand.ThrownExceptions.Subscribe(ex => _logger.Error(ex, ex.Message)),
 				this.WhenAnyValue(vm => vm.TextValue).Subscribe(OnTextValueChanged)
 			};
-			_disposables = disposable;
 
 			ShowExtendLine = true;
 			SpecialSym1 = string.Empty;
@@ -137,8 +136,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Numpad
 							}
 						}
 						_textValue(TextValue);
-						var f = HostScreen as AppRouterScreen;
-						f!.View.Close();
+						(HostScreen as AppRouterScreen)!.View.Close();
 					}
 					finally
 					{
@@ -156,8 +154,7 @@ namespace Plugin.Sdk.Wpf.Dialogs.Numpad
 				{
 					try
 					{
-						var f = HostScreen as AppRouterScreen;
-						f!.View.Close();
+						(HostScreen as AppRouterScreen)!.View.Close();
 					}
 					finally
 					{
